@@ -1,0 +1,130 @@
+using System;
+using System.Text;
+using System.Security.Cryptography;
+using System.IO;
+
+namespace zalbezo.Utility
+{
+	public class Encryption
+	{
+		//local variables
+		private RijndaelManaged crypt;
+		private ASCIIEncoding converter;
+		private Byte[ ] iv;
+		private Byte[ ] key;
+		
+		/// <summary>
+		/// Encrypt option
+		/// </summary>
+		/// <param name="ValueToEncrypt">Value that is to be encrypted</param>
+		/// <returns></returns>
+		public string Encrypt( string ValueToEncrypt )
+		{
+			//determine what we want to encrypt
+			Byte[ ] valueToEncrypt = converter.GetBytes( ValueToEncrypt );
+
+			//call the createEncryptor method to generate our stream
+			ICryptoTransform cryptoTransform = crypt.CreateEncryptor( key, iv );
+
+			//now declare our crypt stream
+			MemoryStream msEncrypt = new MemoryStream( );
+			CryptoStream csEncrypt = new CryptoStream( msEncrypt, 
+				cryptoTransform, CryptoStreamMode.Write );
+
+			//perform the encryption
+			csEncrypt.Write( valueToEncrypt, 0, valueToEncrypt.Length );
+			csEncrypt.FlushFinalBlock( );
+			
+			//get the result
+			Byte[ ] encryptedByteArray = msEncrypt.ToArray( );
+
+			//return as string
+			return converter.GetString( encryptedByteArray );
+		}
+
+
+		/// <summary>
+		/// Decrypt option
+		/// </summary>
+		/// <param name="ValueToDecrypt"></param>
+		/// <returns></returns>
+		public string Decrypt( string ValueToDecrypt )
+		{
+			return this.Decrypt( converter.GetBytes( ValueToDecrypt ) );
+		}
+
+
+		/// <summary>
+		/// Decrypt option
+		/// </summary>
+		/// <param name="ValueToDecrypt"></param>
+		/// <returns></returns>
+		public string Decrypt( Byte[ ] ValueToDecrypt )
+		{
+			Byte[ ] encryptedByteArray = ValueToDecrypt;
+
+			//call the stream
+			ICryptoTransform cryptoTransform = crypt.CreateDecryptor( key, iv );
+
+			//and now the stream we need
+			MemoryStream msDecrypt = new MemoryStream( encryptedByteArray );
+			CryptoStream csDecrypt = new CryptoStream( msDecrypt, cryptoTransform, 
+				CryptoStreamMode.Read );
+
+			//get the decrypted byte array
+			Byte[ ] decrypted = new Byte[ encryptedByteArray.Length ];
+			csDecrypt.Read( decrypted, 0, decrypted.Length );
+
+			//and convert back to a string
+			string decryptedValue = converter.GetString( decrypted );
+			decryptedValue = decryptedValue.Trim( '\0' );
+			return decryptedValue;
+		}
+
+
+		/// <summary>
+		/// Takes in an installation info object and spits out a padded string for use as a key
+		/// </summary>
+		/// <param name="ValueToHash"></param>
+		/// <returns></returns>
+		public static string HashValue( InstallationInfo ValueToHash )
+		{
+			//hash the values
+			int value = ValueToHash.GetHashCode( );
+
+			//for now, just pad everything up to like a 16 character length			
+			string paddedValue = value.ToString( ).PadRight( 16, '0' );
+
+			return paddedValue;
+		}
+		
+		
+		/// <summary>
+		/// Constructor, accepting in a key to use.  Requires 32 characters (256 bits)
+		/// </summary>
+		/// <param name="Key">Any value - will be padded up to 32 characters if 
+		/// needed</param>
+		public Encryption( string Key )
+		{
+			//setup
+			crypt = new RijndaelManaged( );
+			crypt.KeySize = 256;
+			crypt.BlockSize = 256;
+			crypt.Padding = PaddingMode.PKCS7;
+			converter = new ASCIIEncoding( );
+			iv = converter.GetBytes( "zalbezo".PadRight( 32, 'Z' ) );
+			key = converter.GetBytes( Key.PadRight( 32, 'G' ) );
+		}
+
+
+		/// <summary>
+		/// Destructor
+		/// </summary>
+		~Encryption( )
+		{
+			//do a few things to unallocate some memory
+			crypt = null;
+			converter = null;
+		}
+	}
+}
