@@ -3,6 +3,8 @@ using System.Text;
 using System.Security.Cryptography;
 using System.IO;
 
+using NUnit.Framework;
+
 namespace zalbezo.Utility
 {
 	public class Encryption
@@ -38,8 +40,8 @@ namespace zalbezo.Utility
 			//get the result
 			Byte[ ] encryptedByteArray = msEncrypt.ToArray( );
 
-			//return as string
-			return converter.GetString( encryptedByteArray );
+			//return as base64 string, so every byte survives
+			return Convert.ToBase64String( encryptedByteArray );
 		}
 
 
@@ -50,7 +52,7 @@ namespace zalbezo.Utility
 		/// <returns></returns>
 		public string Decrypt( string ValueToDecrypt )
 		{
-			return this.Decrypt( converter.GetBytes( ValueToDecrypt ) );
+			return this.Decrypt( Convert.FromBase64String( ValueToDecrypt ) );
 		}
 
 
@@ -125,6 +127,44 @@ namespace zalbezo.Utility
 			//do a few things to unallocate some memory
 			crypt = null;
 			converter = null;
+		}
+
+
+		[ TestFixture ]
+		public class Tests
+		{
+			[ Test ]
+			public void TestRoundTrip( )
+			{
+				string clearText = "A text that runs over several 32-byte blocks of Rijndael";
+				string encrypted = new Encryption( "secret" ).Encrypt( clearText );
+
+				Assert.AreEqual( clearText, new Encryption( "secret" ).Decrypt( encrypted ) );
+
+				//another key must not give the text back
+				try
+				{
+					Assert.AreNotEqual( clearText, new Encryption( "other" ).Decrypt( encrypted ) );
+				}
+				catch ( CryptographicException )
+				{
+				}
+			}
+
+
+			[ Test ]
+			public void TestHashValue( )
+			{
+				InstallationInfo first = new InstallationInfo( );
+				InstallationInfo same = new InstallationInfo( );
+				InstallationInfo other = new InstallationInfo( );
+				other.MachineName = first.MachineName + "2";
+
+				string key = Encryption.HashValue( first );
+				Assert.AreEqual( 16, key.Length );
+				Assert.AreEqual( key, Encryption.HashValue( same ) );
+				Assert.AreNotEqual( key, Encryption.HashValue( other ) );
+			}
 		}
 	}
 }
