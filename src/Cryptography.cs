@@ -61,7 +61,9 @@ namespace zalbezo.Utility
 			CryptoStream csDecrypt = new CryptoStream( msDecrypt, decryptor, 
 																												  CryptoStreamMode.Read );
 			clearText = new Byte[ encrypted.Length ];
-			csDecrypt.Read( clearText, 0, clearText.Length );
+			int offset = 0, read;
+			while ( ( read = csDecrypt.Read( clearText, offset, clearText.Length - offset ) ) > 0 )
+				offset += read;
 			
 			return textConverter.GetString( clearText ).Replace( "\0", "" );
 		}

@@ -75,7 +75,9 @@ namespace zalbezo.Utility
 
 			//get the decrypted byte array
 			Byte[ ] decrypted = new Byte[ encryptedByteArray.Length ];
-			csDecrypt.Read( decrypted, 0, decrypted.Length );
+			int offset = 0, read;
+			while ( ( read = csDecrypt.Read( decrypted, offset, decrypted.Length - offset ) ) > 0 )
+				offset += read;
 
 			//and convert back to a string
 			string decryptedValue = converter.GetString( decrypted );
@@ -105,7 +107,7 @@ namespace zalbezo.Utility
 		/// Constructor, accepting in a key to use.  Requires 32 characters (256 bits)
 		/// </summary>
 		/// <param name="Key">Any value - will be padded up to 32 characters if 
-		/// needed</param>
+		/// needed, and cut to 32 if longer</param>
 		public Encryption( string Key )
 		{
 			//setup
@@ -115,7 +117,7 @@ namespace zalbezo.Utility
 			crypt.Padding = PaddingMode.PKCS7;
 			converter = new ASCIIEncoding( );
 			iv = converter.GetBytes( "zalbezo".PadRight( 32, 'Z' ) );
-			key = converter.GetBytes( Key.PadRight( 32, 'G' ) );
+			key = converter.GetBytes( Key.PadRight( 32, 'G' ).Substring( 0, 32 ) );
 		}
 
 
