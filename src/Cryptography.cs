@@ -38,9 +38,9 @@ namespace zalbezo.Utility
       //we want to return the encrypted value
 			byte[ ] encrypted;
 			
-			ICryptoTransform decryptor = rijndael.CreateEncryptor( this.m_Key, this.m_IV );
+			ICryptoTransform encryptor = rijndael.CreateEncryptor( this.m_Key, this.m_IV );
 			MemoryStream msEncrypt = new MemoryStream();
-			CryptoStream csEncrypt = new CryptoStream( msEncrypt, decryptor,
+			CryptoStream csEncrypt = new CryptoStream( msEncrypt, encryptor,
 																										  CryptoStreamMode.Write );
 
 			Byte[ ] clearText = textConverter.GetBytes( ClearText );
