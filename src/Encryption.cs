@@ -63,18 +63,16 @@ namespace zalbezo.Utility
 		/// <returns></returns>
 		public string Decrypt( Byte[ ] ValueToDecrypt )
 		{
-			Byte[ ] encryptedByteArray = ValueToDecrypt;
-
 			//call the stream
 			ICryptoTransform cryptoTransform = crypt.CreateDecryptor( key, iv );
 
 			//and now the stream we need
-			MemoryStream msDecrypt = new MemoryStream( encryptedByteArray );
+			MemoryStream msDecrypt = new MemoryStream( ValueToDecrypt );
 			CryptoStream csDecrypt = new CryptoStream( msDecrypt, cryptoTransform, 
 				CryptoStreamMode.Read );
 
 			//get the decrypted byte array
-			Byte[ ] decrypted = new Byte[ encryptedByteArray.Length ];
+			Byte[ ] decrypted = new Byte[ ValueToDecrypt.Length ];
 			int offset = 0, read;
 			while ( ( read = csDecrypt.Read( decrypted, offset, decrypted.Length - offset ) ) > 0 )
 				offset += read;
